@@ -1,0 +1,3 @@
+using System.IO;
+
+delegate void FileWatcherNotify(WatcherChangeTypes wct);

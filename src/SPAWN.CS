@@ -1,0 +1,9 @@
+using System.Windows.Forms;
+
+internal class Spawn
+     {
+     public bool Launch(string strFileName)
+          {
+          return true;
+          }
+     }
