@@ -113,7 +113,7 @@ class KeyOfCSharpEditMenu : KeyOfCSharpFileMenu
             ActiveTextBox.SelectionLength > 0;
         // Paste is enabled only when the clipboard holds text, since the text box can paste
         // nothing else.
-        miEditPaste.Enabled = Clipboard.GetDataObject().GetDataPresent(typeof(string));
+        miEditPaste.Enabled = Clipboard.GetDataObject() != null && Clipboard.GetDataObject().GetDataPresent(typeof(string));
     }
     void UndoOnClick(Object obj, EventArgs ea)
     {

@@ -278,9 +278,7 @@ class KeyOfCSharpBuildMenu : KeyOfCSharpProjectMenu
             {
                 // Console applications are run through the Spawner program.
 
-                string str = Path.Combine(
-                         Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles),
-                         "Key of CSharp\\Spawner.exe");
+                string str = Path.Combine(Application.StartupPath, "Spawner.exe");
 
                 Process.Start(str, "\"" + proj.TargetName + "\"");
             }

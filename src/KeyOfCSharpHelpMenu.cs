@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using Microsoft.CSharp;
 
 /// <summary>
-/// Help menu; F1 opens the compiled help file installed under Program Files.
+/// Help menu; F1 opens the compiled help file beside the program.
 /// </summary>
 class KeyOfCSharpHelpMenu : KeyOfCSharpWindowMenu
 {
@@ -31,9 +31,7 @@ class KeyOfCSharpHelpMenu : KeyOfCSharpWindowMenu
 
     void HelpOnClick(object obj, EventArgs ea)
     {
-        string str = Path.Combine(
-                        Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles),
-                        "Key of CSharp\\Key of CSharp.chm");
+        string str = Path.Combine(Application.StartupPath, "Key of CSharp.chm");
 
         Help.ShowHelp(this, str);
     }
