@@ -115,6 +115,19 @@ class KeyOfCSharpEditMenu : KeyOfCSharpFileMenu
         // nothing else.
         miEditPaste.Enabled = Clipboard.GetDataObject() != null && Clipboard.GetDataObject().GetDataPresent(typeof(string));
     }
+    /// <summary>
+    /// Mono keeps a closed MessageBox among the owned forms, hidden, so only a visible one counts.
+    /// </summary>
+    bool DialogOpen
+    {
+        get
+        {
+            foreach (Form form in OwnedForms)
+                if (form.Visible)
+                    return true;
+            return false;
+        }
+    }
     void UndoOnClick(Object obj, EventArgs ea)
     {
         ActiveTextBox.Undo();
@@ -143,9 +156,9 @@ class KeyOfCSharpEditMenu : KeyOfCSharpFileMenu
     }
     void FindOnClick(Object obj, EventArgs ea)
     {
-        // Only one Find or Replace dialog may be open at a time; any owned form blocks opening
-        // another.
-        if (OwnedForms.Length > 0)
+        // Only one Find or Replace dialog may be open at a time; any visible owned form blocks
+        // opening another.
+        if (DialogOpen)
             return;
 
         // Keeps the match highlighted while focus is in the modeless dialog. Closing the dialog
@@ -167,7 +180,7 @@ class KeyOfCSharpEditMenu : KeyOfCSharpFileMenu
         // string. It does nothing if a dialog is already open.
         if (strFind.Length == 0)
         {
-            if (OwnedForms.Length > 0)
+            if (DialogOpen)
                 return;
 
             FindOnClick(obj, ea);
@@ -177,7 +190,7 @@ class KeyOfCSharpEditMenu : KeyOfCSharpFileMenu
     }
     void ReplaceOnClick(Object obj, EventArgs ea)
     {
-        if (OwnedForms.Length > 0)
+        if (DialogOpen)
             return;
 
         ActiveTextBox.HideSelection = false;

@@ -63,6 +63,38 @@ internal class EditorTextBox : RichTextBox
           bar.Value = Math.Max(bar.Minimum, Math.Min(bar.Maximum, iValue));
      }
 
+     // Mono raises SelectionChanged only when the text is edited, so the caret moves of the keys,
+     // the mouse and the code that sets a selection (SelectionLength last) raise it here.
+     public override int SelectionLength
+     {
+          get { return base.SelectionLength; }
+          set
+          {
+               base.SelectionLength = value;
+               OnSelectionChanged(EventArgs.Empty);
+          }
+     }
+
+     protected override void OnKeyUp(KeyEventArgs kea)
+     {
+          base.OnKeyUp(kea);
+          OnSelectionChanged(EventArgs.Empty);
+     }
+
+     protected override void OnMouseUp(MouseEventArgs mea)
+     {
+          base.OnMouseUp(mea);
+          OnSelectionChanged(EventArgs.Empty);
+     }
+
+     protected override void OnMouseMove(MouseEventArgs mea)
+     {
+          base.OnMouseMove(mea);
+
+          if (mea.Button != MouseButtons.None)
+               OnSelectionChanged(EventArgs.Empty);
+     }
+
      protected override void OnKeyDown(KeyEventArgs kea)
      {
           // Tab is typed as spaces up to the next multiple of TabSpaces columns.
