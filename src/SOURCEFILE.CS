@@ -63,6 +63,7 @@ internal class SourceFile
 
           this.srcfrm.Text = Name;
           this.srcfrm.TextBox.Text = strText;
+          this.srcfrm.TextBox.Modified = bDirty;
 
           this.srcfrm.Closed += new EventHandler(FormOnClosed);
           }
