@@ -85,8 +85,16 @@ internal class AddReferenceDialog : Form
      {
           ReferenceCheckBox chkbox = new ReferenceCheckBox(refr);
           chkbox.Checked = bChecked;
-          chkbox.Location = new Point(4, 4 + 20 * panel.Controls.Count);
-          chkbox.Size = new Size(400, 18);
+          chkbox.Bounds = new Rectangle(4, 4, 400, 18);
+
+          // Each box goes below the last one and takes its size, which is already scaled when
+          // Browse adds a box to the open dialog.
+          if (panel.Controls.Count > 0)
+          {
+               Control ctrlLast = panel.Controls[panel.Controls.Count - 1];
+               chkbox.Bounds = new Rectangle(ctrlLast.Left, ctrlLast.Bottom + 2,
+                                             ctrlLast.Width, ctrlLast.Height);
+          }
           chkbox.Parent = panel;
      }
 

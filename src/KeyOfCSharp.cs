@@ -3,6 +3,7 @@ using System.CodeDom.Compiler;
 using System.ComponentModel;                    // CancelEventArgs
 using System.Drawing;                           // Rectangle
 using System.IO;                                // Directory, File, Path
+using System.Reflection;                        // BindingFlags
 using System.Windows.Forms;                     // everything else
 
 /// <summary>
@@ -453,6 +454,21 @@ class KeyOfCSharpFileMenu : KeyOfCSharpNoMenus
         mi = new MenuItem("E&xit");
         mi.Click += new EventHandler(MenuFileExitOnClick);
         miFile.MenuItems.Add(mi);
+    }
+
+    /// <summary>
+    /// Windows raises a menu's Popup before it runs the shortcut of one of its items, so the Popup
+    /// handlers set the items' Enabled states first; Mono does not, so it is raised here.
+    /// </summary>
+    protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+    {
+        foreach (MenuItem miTop in Menu.MenuItems)
+            foreach (MenuItem mi in miTop.MenuItems)
+                if ((Keys)mi.Shortcut == keyData)
+                    typeof(MenuItem).GetMethod("OnPopup", BindingFlags.NonPublic |
+                        BindingFlags.Instance).Invoke(miTop, new object[] { EventArgs.Empty });
+
+        return base.ProcessCmdKey(ref msg, keyData);
     }
 
     //---------------
