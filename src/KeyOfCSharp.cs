@@ -717,8 +717,9 @@ class KeyOfCSharpFileMenu : KeyOfCSharpNoMenus
 
     private void MenuFileExitOnClick(object obj, EventArgs ea)
     {
-        if (OkToTrash())
-            Application.Exit();
+        // OnClosing asks OkToTrash and OnClosed saves the settings; Mono's Application.Exit
+        // raises no Closed.
+        Close();
     }
 
     //-------------------
