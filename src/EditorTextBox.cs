@@ -64,10 +64,11 @@ internal class EditorTextBox : RichTextBox
      }
 
      // Mono raises SelectionChanged only when the text is edited, so the caret moves of the keys,
-     // the mouse and the code that sets a selection (SelectionLength last) raise it here.
+     // the mouse and the code that sets a selection (SelectionLength last) raise it here. Mono's
+     // own length counts each line break of the selection twice; the selected text does not.
      public override int SelectionLength
      {
-          get { return base.SelectionLength; }
+          get { return SelectedText.Length; }
           set
           {
                base.SelectionLength = value;
