@@ -34,6 +34,7 @@ public class MainWindowTests
     [Fact]
     public void ExitSavesBoundsListHeightAndColumnWidthsForTheNextStart()
     {
+        Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree(@"Software\Petzold\Key of CSharp", false);
         Rectangle rect = new Rectangle(30, 40, 700, 500);
         Form form = Ide.Start();
         ListView lstview = Ide.Field<ListView>(form, "lstview");
