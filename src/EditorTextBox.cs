@@ -76,6 +76,14 @@ internal class EditorTextBox : RichTextBox
           }
      }
 
+     // An edit made from the Edit menu (Cut, Undo) raises none either under Mono; its TextChanged
+     // comes after the caret has moved.
+     protected override void OnTextChanged(EventArgs ea)
+     {
+          base.OnTextChanged(ea);
+          OnSelectionChanged(EventArgs.Empty);
+     }
+
      protected override void OnKeyUp(KeyEventArgs kea)
      {
           base.OnKeyUp(kea);

@@ -98,6 +98,16 @@ internal class KeyOfCSharpNoMenus : Form
         IsMdiContainer = true;
         MdiChildActivate += new EventHandler(OnMdiChildActivate);
 
+        // Mono raises MdiChildActivate from Activate and Show only. A window activated by a click
+        // or the Window list gives its text box the focus, and a closed one leaves the MDI client.
+
+        foreach (Control ctrl in Controls)
+            if (ctrl is MdiClient)
+            {
+                ctrl.ControlAdded += new ControlEventHandler(MdiClientOnControlAdded);
+                ctrl.ControlRemoved += new ControlEventHandler(OnMdiChildActivate);
+            }
+
         // Create the splitter bar
 
         Splitter split = new Splitter();
@@ -253,6 +263,16 @@ internal class KeyOfCSharpNoMenus : Form
 
             TextBoxOnSelectionChanged(srcFormActive.TextBox, ea);
         }
+    }
+
+    private void MdiClientOnControlAdded(object obj, ControlEventArgs cea)
+    {
+        cea.Control.ControlAdded += new ControlEventHandler(SourceFormOnControlAdded);
+    }
+
+    private void SourceFormOnControlAdded(object obj, ControlEventArgs cea)
+    {
+        cea.Control.GotFocus += new EventHandler(OnMdiChildActivate);
     }
 
     private void TextBoxOnSelectionChanged(object obj, EventArgs ea)

@@ -21,20 +21,36 @@ public class EditorTests
     }
 
     [Fact]
-    public void StatusBarFollowsTheCaretAndTheSelection()
+    public void StatusBarFollowsTheCaretAndTheSelectionOfTheWindowInUse()
     {
-        using (Form form = OpenWith("ab\ncdef"))
-        {
-            EditorTextBox tbox = TextBox(form);
-            StatusBarPanel panel = Ide.Field<StatusBarPanel>(form, "statLineCol");
+        string strFile = Ide.Project("Two", "Exe", "A.cs", "ab\ncdef", "B.cs", "class B { }");
 
-            tbox.SelectionStart = 4;
-            tbox.SelectionLength = 0;
+        using (Form form = Ide.Start())
+        {
+            Ide.OpenProject(form, strFile);
+            StatusBarPanel panel = Ide.Field<StatusBarPanel>(form, "statLineCol");
+            SourceForm formA = form.MdiChildren.Cast<SourceForm>().Single(f => f.Text == "A.cs");
+            Assert.NotSame(formA, form.ActiveMdiChild);
+
+            // A click on a window activates it through the MDI client, as does the Window list.
+            MdiClient mdiclient = form.Controls.OfType<MdiClient>().Single();
+            Ide.Call(mdiclient, typeof(MdiClient), "ActivateChild", formA);
+            Assert.Same(formA, form.ActiveMdiChild);
+
+            formA.TextBox.SelectionStart = 4;
+            formA.TextBox.SelectionLength = 0;
             Assert.Equal("Line 2 Col 2", panel.Text);
 
-            tbox.SelectionStart = 1;
-            tbox.SelectionLength = 5;
+            formA.TextBox.SelectionStart = 1;
+            formA.TextBox.SelectionLength = 5;
             Assert.Equal("Line 1 Col 2 - Line 2 Col 4", panel.Text);
+
+            Ide.Click(form, "Edit", "Cut");
+            Assert.Equal("Line 1 Col 2", panel.Text);
+
+            formA.TextBox.Modified = false;
+            Ide.Click(form, "File", "Close Project");
+            Assert.Equal("", panel.Text);
         }
     }
 
