@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using Microsoft.CSharp;
 using Xunit;
@@ -100,6 +101,25 @@ public class BuildTests
             Assert.Same(atbox[0], ((KeyOfCSharpNoMenus)form).ActiveTextBox);
             Assert.Equal(atbox[0] == tboxA ? tboxA.Text.IndexOf("nope") : tboxB.Text.IndexOf("missing"),
                          atbox[0].SelectionStart);
+        }
+    }
+
+    [Fact]
+    public void RunStartsTheWindowsApplicationThatCompileBuilt()
+    {
+        string strMarker = Path.Combine(Path.GetTempPath(), "kcs-ran-" + System.Guid.NewGuid().ToString("N"));
+        string strFile = Ide.Project("Win", "WinExe", "Win.cs",
+            "class Win { static void Main() { System.IO.File.WriteAllText(@\"" + strMarker + "\", \"ran\"); } }");
+
+        using (Form form = Ide.Start())
+        {
+            Ide.OpenProject(form, strFile);
+            Ide.Click(form, "Build", "Compile");
+            Ide.Click(form, "Build", "Run");
+
+            for (int i = 0; i < 100 && !File.Exists(strMarker); i++)
+                Thread.Sleep(100);
+            Assert.True(File.Exists(strMarker));
         }
     }
 

@@ -55,6 +55,31 @@ public class EditorTests
     }
 
     [Fact]
+    public void CutAndPasteMoveAWordAndUndoTakesTypingBack()
+    {
+        using (Form form = OpenWith("first second third\n"))
+        {
+            EditorTextBox tbox = TextBox(form);
+            tbox.SelectionStart = 0;
+            tbox.SelectionLength = 0;
+            Message msg = Message.Create(tbox.Handle, 0x0102, (IntPtr)'x', IntPtr.Zero);   // WM_CHAR
+            Ide.Call(tbox, typeof(RichTextBox), "WndProc", msg);
+            Assert.Equal("xfirst second third\n", tbox.Text);
+
+            Ide.Click(form, "Edit", "Undo");
+            Assert.Equal("first second third\n", tbox.Text);
+
+            tbox.SelectionStart = 0;
+            tbox.SelectionLength = 6;
+            Ide.Click(form, "Edit", "Cut");
+            tbox.SelectionStart = 7;
+            tbox.SelectionLength = 0;
+            Ide.Click(form, "Edit", "Paste");
+            Assert.Equal("second first third\n", tbox.Text);
+        }
+    }
+
+    [Fact]
     public void TabTypesSpacesToTheNextStopAndEnterKeepsTheIndent()
     {
         using (Form form = OpenWith("    x"))

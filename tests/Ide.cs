@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
@@ -76,6 +77,23 @@ static class Ide
             if (child is Button && child.Text == strText)
                 return (Button)child;
         throw new ArgumentException(strText);
+    }
+
+    /// <summary>Answers the next modal dialog of type T from a timer tick, as the user would.</summary>
+    public static void Answer<T>(Action<T> answer) where T : Form
+    {
+        Timer timer = new Timer();
+        timer.Interval = 100;
+        timer.Tick += delegate
+        {
+            T dlg = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
+            if (dlg != null)
+            {
+                timer.Dispose();
+                answer(dlg);
+            }
+        };
+        timer.Start();
     }
 
     /// <summary>A new empty folder, made the current one as the IDE's projects expect.</summary>

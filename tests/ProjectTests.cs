@@ -182,4 +182,37 @@ public class ProjectTests
             Assert.True(proj.NeedToSave);
         }
     }
+
+    [Fact]
+    public void AddNewSourceFileOpensItsWindowAndRemoveClosesIt()
+    {
+        string strFile = Ide.Project("Add", "Exe", "A.cs", "class A { }");
+
+        using (Form form = Ide.Start())
+        {
+            Ide.OpenProject(form, strFile);
+            Ide.Answer<NewSourceFileDialog>(dlg =>
+            {
+                dlg.Controls.OfType<TextBox>().Single().Text = "C";
+                Ide.Button(dlg, "OK").PerformClick();
+            });
+            Ide.Click(form, "Project", "Add New Source Code File");
+            Ide.Click(form, "File", "Save Project");
+
+            Assert.Contains("C.cs", form.MdiChildren.Select(f => f.Text));
+            Assert.Contains("\"C.cs\"", File.ReadAllText(strFile));
+            Assert.True(File.Exists("C.cs"));
+
+            Ide.Answer<MultiFilePickDialog>(dlg =>
+            {
+                dlg.Controls.OfType<ListBox>().Single().SelectedItem = "C.cs";
+                Ide.Button(dlg, "OK").PerformClick();
+            });
+            Ide.Click(form, "Project", "Remove Source Code File");
+            Ide.Click(form, "File", "Save Project");
+
+            Assert.Equal(new[] { "A.cs" }, form.MdiChildren.Select(f => f.Text));
+            Assert.DoesNotContain("C.cs", File.ReadAllText(strFile));
+        }
+    }
 }
