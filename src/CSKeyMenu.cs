@@ -469,8 +469,10 @@ class KeyOfCSharpProjectMenu : KeyOfCSharpEditMenu
         {
             AddNewFileToProject(dlg.FileName, dlg.Exists);
             // Marked for saving even when an existing file was loaded, so the project writes it
-            // out.
-            proj.SourceFiles[dlg.FileName].NeedToSave = true;
+            // out. An existing file that could not be loaded was not added.
+            SourceFile sf = proj.SourceFiles[dlg.FileName];
+            if (sf != null)
+                sf.NeedToSave = true;
         }
     }
     void CopySourceOnClick(Object obj, EventArgs ea)

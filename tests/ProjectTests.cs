@@ -213,6 +213,34 @@ public class ProjectTests
 
             Assert.Equal(new[] { "A.cs" }, form.MdiChildren.Select(f => f.Text));
             Assert.DoesNotContain("C.cs", File.ReadAllText(strFile));
+
+            // A file on disk that cannot be read, here a link to a file that is gone, is offered,
+            // fails to load and is left out.
+            System.Diagnostics.Process.Start("ln", "-s /nonexistent/D.cs D.cs").WaitForExit();
+            int iMessages = 0;
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+            timer.Interval = 100;
+            timer.Tick += delegate
+            {
+                foreach (Form msgbox in Application.OpenForms.Cast<Form>().Where(f => f.Visible &&
+                             f.GetType().Name == "MessageBoxForm" && f.DialogResult == DialogResult.None).ToArray())
+                {
+                    iMessages++;
+                    msgbox.DialogResult = DialogResult.Yes;
+                }
+            };
+            timer.Start();
+            Ide.Answer<NewSourceFileDialog>(dlg =>
+            {
+                dlg.Controls.OfType<TextBox>().Single().Text = "D";
+                Ide.Button(dlg, "OK").PerformClick();
+            });
+            Ide.Click(form, "Project", "Add New Source Code File");
+            timer.Dispose();
+
+            Assert.Equal(2, iMessages);
+            Assert.Equal(new[] { "A.cs" }, ((KeyOfCSharpNoMenus)form).proj.SourceFiles.Names);
+            Assert.Equal(new[] { "A.cs" }, form.MdiChildren.Select(f => f.Text));
         }
     }
 }
