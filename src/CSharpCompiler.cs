@@ -15,11 +15,12 @@ internal class CSharpCompiler
 
      /// <summary>
      /// The highest level among the errors of the last Compile; FatalError when the compiler could
-     /// not be run.
+     /// not be run, or when the Build menu called the compile off.
      /// </summary>
      public static ErrorLevel HighestErrorLevel
      {
           get { return errlevHighest; }
+          set { errlevHighest = value; }
      }
 
      public static CompilerError[] Compile(string[] astrText, string[] astrName, string strTarget,

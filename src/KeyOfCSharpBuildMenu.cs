@@ -128,6 +128,8 @@ class KeyOfCSharpBuildMenu : KeyOfCSharpProjectMenu
 
 			if (dlgres == DialogResult.No)
 			{
+				// Nothing was compiled, so Compile And Run must not run an earlier target.
+				CSharpCompiler.HighestErrorLevel = ErrorLevel.FatalError;
 				return;
 			}
             Cursor.Current = Cursors.WaitCursor;
@@ -300,8 +302,8 @@ class KeyOfCSharpBuildMenu : KeyOfCSharpProjectMenu
     {
         MenuBuildCompileOnClick(obj, ea);
 
-        // Reads the error level set by the compile just run; that compile may have returned early
-        // after a cancel or a compiler failure.
+        // Reads the error level set by the compile just run; a compile called off after a failed
+        // save, or one the compiler failed, leaves FatalError.
         if (CSharpCompiler.HighestErrorLevel <= ErrorLevel.Warning)
         {
             MenuBuildRunOnClick(obj, ea);

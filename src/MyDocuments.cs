@@ -71,11 +71,12 @@ class MyDocuments
 
         int i;
 
-        // i stops at the first differing character and then moves back to just after the last
-        // separator before it, so the common part ends on a whole directory.
-        for (i = 0; i < Math.Min(strFile.Length, strPath.Length); i++)
+        // i stops at the first differing character, or where a shorter file name ends, and then
+        // moves back to just after the last separator before it, so the common part ends on a
+        // whole directory.
+        for (i = 0; i < strPath.Length; i++)
         {
-            if (strFile[i] != strPath[i])
+            if (i == strFile.Length || strFile[i] != strPath[i])
             {
                 i = strFile.LastIndexOf(Path.DirectorySeparatorChar, i - 1) + 1;
                 break;

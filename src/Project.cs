@@ -161,6 +161,14 @@ internal class Project
                xtw.WriteAttributeString("RelPath", SourceFiles.Names[i]);
                xtw.WriteEndElement();
           }
+          // Resources keep their build action, which ReadFiles reads back.
+          for (int i = 0; i < ResourceFiles.Count; i++)
+          {
+               xtw.WriteStartElement("File");
+               xtw.WriteAttributeString("RelPath", ResourceFiles[i].Name);
+               xtw.WriteAttributeString("BuildAction", "EmbeddedResource");
+               xtw.WriteEndElement();
+          }
           xtw.WriteEndElement();
 
           xtw.WriteStartElement("References");
@@ -433,16 +441,23 @@ internal class Project
      }
      static void ReadConfigSettings(Project proj, XmlTextReader xtr)
      {
-          // Boolean.Parse and Int32.Parse throw on a missing or invalid attribute, and nothing in
-          // LoadProject catches that exception.
-          proj.CompilerOptions.OverflowCheck    = Boolean.Parse(xtr.GetAttribute("CheckForOverflowUnderflow"));
-          proj.CompilerOptions.DefineConstants  = xtr.GetAttribute("DefineConstants");
-          proj.CompilerOptions.DebugSymbols     = Boolean.Parse(xtr.GetAttribute("DebugSymbols"));
-          proj.CompilerOptions.DocumentationFile = xtr.GetAttribute("DocumentationFile");
-          proj.CompilerOptions.Optimize         = Boolean.Parse(xtr.GetAttribute("Optimize"));
-          proj.CompilerOptions.AllowUnsafe      = Boolean.Parse(xtr.GetAttribute("AllowUnsafeBlocks"));
-          proj.CompilerOptions.WarningLevel     = Int32.Parse(xtr.GetAttribute("WarningLevel"));
-          proj.CompilerOptions.WarningsAsErrors = Boolean.Parse(xtr.GetAttribute("TreatWarningsAsErrors"));
+          // Boolean.Parse and Int32.Parse throw on a missing or invalid attribute; the message is
+          // collected like the other load errors, and the settings after it keep their values.
+          try
+          {
+               proj.CompilerOptions.OverflowCheck    = Boolean.Parse(xtr.GetAttribute("CheckForOverflowUnderflow"));
+               proj.CompilerOptions.DefineConstants  = xtr.GetAttribute("DefineConstants");
+               proj.CompilerOptions.DebugSymbols     = Boolean.Parse(xtr.GetAttribute("DebugSymbols"));
+               proj.CompilerOptions.DocumentationFile = xtr.GetAttribute("DocumentationFile");
+               proj.CompilerOptions.Optimize         = Boolean.Parse(xtr.GetAttribute("Optimize"));
+               proj.CompilerOptions.AllowUnsafe      = Boolean.Parse(xtr.GetAttribute("AllowUnsafeBlocks"));
+               proj.CompilerOptions.WarningLevel     = Int32.Parse(xtr.GetAttribute("WarningLevel"));
+               proj.CompilerOptions.WarningsAsErrors = Boolean.Parse(xtr.GetAttribute("TreatWarningsAsErrors"));
+          }
+          catch (Exception exc)
+          {
+               ErrorList.Add(exc.Message);
+          }
      }
      static bool ReadFiles(Project proj, XmlTextReader xtr, string strEndElement)
      {
