@@ -50,33 +50,33 @@ class KeyOfCSharpEditMenu : KeyOfCSharpFileMenu
 
         miEdit.MenuItems.Add("-");
 
-        MenuItem MenuItem = new MenuItem("&Find...");
-        MenuItem.Click += new EventHandler(FindOnClick);
-        MenuItem.Shortcut = Shortcut.CtrlF;
-        miEdit.MenuItems.Add(MenuItem);
+        MenuItem mi = new MenuItem("&Find...");
+        mi.Click += new EventHandler(FindOnClick);
+        mi.Shortcut = Shortcut.CtrlF;
+        miEdit.MenuItems.Add(mi);
 
-        MenuItem = new MenuItem("Find &Next");
-        MenuItem.Click += new EventHandler(FindNextOnClick);
-        MenuItem.Shortcut = Shortcut.F3;
-        miEdit.MenuItems.Add(MenuItem);
+        mi = new MenuItem("Find &Next");
+        mi.Click += new EventHandler(FindNextOnClick);
+        mi.Shortcut = Shortcut.F3;
+        miEdit.MenuItems.Add(mi);
 
-        MenuItem = new MenuItem("&Replace...");
-        MenuItem.Click += new EventHandler(ReplaceOnClick);
-        MenuItem.Shortcut = Shortcut.CtrlH;
-        miEdit.MenuItems.Add(MenuItem);
-
-        miEdit.MenuItems.Add("-");
-
-        MenuItem = new MenuItem("Select &All");
-        MenuItem.Click += new EventHandler(SelectAllOnClick);
-        MenuItem.Shortcut = Shortcut.CtrlA;
-        miEdit.MenuItems.Add(MenuItem);
+        mi = new MenuItem("&Replace...");
+        mi.Click += new EventHandler(ReplaceOnClick);
+        mi.Shortcut = Shortcut.CtrlH;
+        miEdit.MenuItems.Add(mi);
 
         miEdit.MenuItems.Add("-");
 
-        MenuItem = new MenuItem("Insert File As Te&xt...");
-        MenuItem.Click += new EventHandler(InsertFileOnClick);
-        miEdit.MenuItems.Add(MenuItem);
+        mi = new MenuItem("Select &All");
+        mi.Click += new EventHandler(SelectAllOnClick);
+        mi.Shortcut = Shortcut.CtrlA;
+        miEdit.MenuItems.Add(mi);
+
+        miEdit.MenuItems.Add("-");
+
+        mi = new MenuItem("Insert File As Te&xt...");
+        mi.Click += new EventHandler(InsertFileOnClick);
+        miEdit.MenuItems.Add(mi);
     }
     /// <summary>
     /// Every item is first enabled or disabled by whether an edit window is active; the items below
