@@ -243,7 +243,7 @@ class KeyOfCSharpEditMenu : KeyOfCSharpFileMenu
             {
                 MessageBox.Show("File " + Path.GetFileName(strFileName) + 
                                 " cannot be opened for reading.",
-                                strProgramName, 0, MessageBoxIcon.Exclamation);
+                                strProgramName, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 return;
             }
                     
@@ -303,7 +303,7 @@ class KeyOfCSharpEditMenu : KeyOfCSharpFileMenu
             }
         }
         MessageBox.Show("Cannot find \"" + strFind + "\"", strProgramName,
-                        0, MessageBoxIcon.Exclamation);
+                        MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
         return false;
     }
     void ReplaceDialogOnReplace(Object obj, EventArgs ea)
@@ -511,7 +511,7 @@ class KeyOfCSharpProjectMenu : KeyOfCSharpEditMenu
                 {
                     MessageBox.Show("You've selected a file from the project folder that is already part of this " +
                                     "project. The file will not be copied.", 
-                                    "Copy File", 0, MessageBoxIcon.Exclamation);
+                                    "Copy File", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     return;
                 }
             }
@@ -524,7 +524,7 @@ class KeyOfCSharpProjectMenu : KeyOfCSharpEditMenu
                                 ", first remove it from the project. If you wish to have " +
                                 "both files in the project, you must link to (rather than " +
                                 "copy) " + strTempFile + ".",
-                                "Copy File", 0, MessageBoxIcon.Exclamation);
+                                "Copy File", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 return;
             }
             // A file already in the project folder but not in the project is just added, with no
@@ -556,7 +556,7 @@ class KeyOfCSharpProjectMenu : KeyOfCSharpEditMenu
             catch (Exception exc)
             {
                 MessageBox.Show("The file could not be copied: " + exc.Message,
-                                null, 0, MessageBoxIcon.Error);
+                                null, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
             }
             AddNewFileToProject(strProjFile, true);
@@ -604,7 +604,7 @@ class KeyOfCSharpProjectMenu : KeyOfCSharpEditMenu
                 MessageBox.Show("The file " + strFile + 
                                 " could not be added to the project for the" +
                                 " following reason:\r\n\r\n" + exc.Message,
-                                strProgramName, 0, MessageBoxIcon.Error);
+                                strProgramName, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
             }
         }
