@@ -579,8 +579,7 @@ class KeyOfCSharpProjectMenu : KeyOfCSharpEditMenu
             Registry.Set(strRegName, MyDocuments.RealToAlias
                 (Path.GetDirectoryName(dlg.FileName)));
 
-            string strFile = dlg.FileName;
-            strFile = MyDocuments.GetRelativePath(strFile);
+            string strFile = MyDocuments.GetRelativePath(dlg.FileName);
 
             AddNewFileToProject(strFile, true);
         }
@@ -652,9 +651,8 @@ class KeyOfCSharpProjectMenu : KeyOfCSharpEditMenu
 
         if (dlg.ShowDialog() == DialogResult.OK)
         {
-            foreach (object obj2 in dlg.SelectedItems)
+            foreach (SourceFile sf in dlg.SelectedItems)
             {
-                SourceFile sf = (SourceFile)obj2;
                 SourceForm child = new SourceForm(this);
                 sf.AttachForm(child);
             }
