@@ -1,9 +1,7 @@
 using System;
 using Microsoft.CSharp;
 using System.Collections;
-using System.Collections.Specialized;
 using System.IO;
-using System.Text;
 using System.Xml;
 
 /// <summary>
@@ -132,13 +130,12 @@ internal class Project
      }
      public CompilerError[] Compile()
      {
-          ListDictionary dict = CompilerOptions.Dictionary;
-          // The final argument is passed as true.
+          // The final argument, true, lists the warnings along with the errors.
           return CSharpCompiler.Compile(SourceFiles.Texts, 
                                         SourceFiles.Names,
                                         TargetName,
                                         References.FileNames,
-                                        dict,
+                                        CompilerOptions.Dictionary,
                                         true);
      }
 
@@ -146,7 +143,7 @@ internal class Project
      {
           // Written to the current directory under the project name; a null Encoding makes
           // XmlTextWriter write UTF-8 with no encoding attribute in the declaration.
-          XmlTextWriter  xtw = new XmlTextWriter(strProjectName + ".kcsproj", (Encoding) null);
+          XmlTextWriter  xtw = new XmlTextWriter(strProjectName + ".kcsproj", null);
           xtw.Formatting = Formatting.Indented;
           xtw.WriteStartDocument();
 
