@@ -79,11 +79,11 @@ class KeyOfCSharpFormatMenu : KeyOfCSharpBuildMenu
 
         // Custom colours are applied only when a saved set exists; otherwise the dialog keeps its
         // defaults.
-        int[] arrGet = (int[])Registry.Get("CustomColor", typeof(int[]));
+        int[] aiCustomColors = (int[])Registry.Get("CustomColor", typeof(int[]));
 
-        if (arrGet != null)
+        if (aiCustomColors != null)
         {
-            clrdlg.CustomColors = arrGet;
+            clrdlg.CustomColors = aiCustomColors;
         }
 
         if (clrdlg.ShowDialog() == DialogResult.OK)
